@@ -45,7 +45,7 @@ public class TestDataManager : MonoBehaviour {
 
 			bool score = GUI.Button(new Rect(10, 190, 200, 80), "Submit score");
 			if (score) {
-				DataManager.SubmitScore(1000, new Session(1, 1, "trololo"), delegate(bool success) {
+				DataManager.SubmitScore(1000, new Session(1, 1, "trololo", DateTime.Today, DateTime.Today), delegate(bool success) {
 					Debug.Log("Did submit score with success: " + success);
 				});
 			}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Linq;
 
 public class TestManager : MonoBehaviour
 {
@@ -75,7 +76,7 @@ public class TestManager : MonoBehaviour
 				m_CellPrefab.SetActive(false);
 
 				// Check if current has big and has session
-				Debug.Log("Cells: " + this.transform.childCount + "\nCinemas " + DataManager.cinemas.Count);
+				Debug.Log("Cells: " + this.transform.childCount + "\nCinemas " + DataManager.cinemas.Count());
 
 				var hasSessioins = false;
 				foreach(var cinema in DataManager.cinemas)
