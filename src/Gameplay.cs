@@ -275,8 +275,8 @@ public class Gameplay : MonoBehaviour
 	public void ToggleCameraFlash()
 	{
 		// Toggle camera flash
-		CameraDevice.Instance.SetFlashTorchMode(cameraFlashIsOn);
 		cameraFlashIsOn = !cameraFlashIsOn;
+		CameraDevice.Instance.SetFlashTorchMode(cameraFlashIsOn);
 	}
 
 	/// <summary>

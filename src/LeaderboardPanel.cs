@@ -34,8 +34,7 @@ public class LeaderboardPanel : MonoBehaviour
            }
            scoreValueLabel.text = current_player.score.ToString();
            bestScoreValueLabel.text = best_player.score.ToString();
-           // Clears a greeting left over from an earlier call without a leaderboard.
-           greatingLabel.text = string.Empty;
+           greatingLabel.text = Localization.instance.Get(best_player == current_player ? "You are the winner!" : "Try again!");
         }
         else
         {
