@@ -133,6 +133,7 @@ public class CellData : MonoBehaviour {
 			}
 		}
 		else if(withSession == false) {
+			DataManager.currentSession = null;
 			UI.ShowSpinner();
 			Application.LoadLevelAsync("Gameplay");
 		}

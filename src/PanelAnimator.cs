@@ -32,6 +32,7 @@ public class PanelAnimator : MonoBehaviour {
     private IEnumerator _Animate(float start_x, float end_x, float duration)
     {
         anchor.runOnlyOnce = false;
+        anchor.enabled = true;
 
         Vector2 vstart = new Vector2(start_x, anchor.relativeOffset.y);
         Vector2 vend = new Vector2(end_x, anchor.relativeOffset.y);

@@ -40,7 +40,7 @@ namespace UnityEngine
 			Copy(source, null, map).name = source.name + "(Clone)";
 			foreach (var pair in map)
 			{
-				if (pair.Key is Transform)
+				if (!(pair.Key is Component) || pair.Key is Transform)
 					continue;
 				for (Type t = pair.Key.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				{
@@ -171,6 +171,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			return components.FirstOrDefault(c => type.IsInstanceOfType(c));
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return components.Where(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
 		/// <summary>
