@@ -53,6 +53,7 @@ public static class Program
 	public static bool Run(string line)
 	{
 		string[] parts = line.Split('|').Select(p => p.Trim()).ToArray();
+		GameObject target = GameObject.Find(parts[0]);
 		if (parts[0] == "quit")
 			return false;
 		if (parts[0] == "show")
@@ -63,11 +64,8 @@ public static class Program
 		}
 		else if (parts[0].StartsWith("click "))
 			EngineLoop.Click(parts[0].Substring(6));
-		else if (parts.Length > 1 && GameObject.Find(parts[0]) != null)
-		{
-			GameObject target = GameObject.Find(parts[0]);
+		else if (parts.Length > 1 && target != null)
 			target.SendMessage(parts[1], parts.Length > 2 ? Argument(target, parts[1], parts[2]) : null);
-		}
 		else
 			Console.WriteLine("No active object for: " + line);
 		return true;

@@ -78,7 +78,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Live().Where(b => b.started))
 				b.Call("Update");
-			foreach (Rigidbody body in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+			foreach (Rigidbody body in Active<Rigidbody>())
 				body.transform.position += body.velocity * dt;
 			foreach (Coroutine r in routines.ToArray())
 			{
@@ -107,9 +107,14 @@ namespace UnityEngine
 			}
 		}
 
+		static List<T> Active<T>() where T : Component
+		{
+			return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+		}
+
 		static List<MonoBehaviour> Live()
 		{
-			return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return Active<MonoBehaviour>().Where(b => b.enabled).ToList();
 		}
 	}
 
