@@ -97,7 +97,10 @@ public class CellData : MonoBehaviour {
 	}
 
 	public void animate(bool checkContent) {
-		if ((checkContent && m_ScrollPrefab.transform.childCount == 0) || !animated) {
+		if (!animated) {
+			return;
+		}
+		if (checkContent && m_ScrollPrefab.transform.childCount == 0) {
 			UI.ShowPopup(Localization.instance.Get("Sorry, there are no price games available now. Please try again later!"));
 			return;
 		}

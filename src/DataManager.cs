@@ -129,11 +129,14 @@ public static class DataManager {
 				{ "fb_token", currentPlayer.fb_token }
 			};
 			GameObject go = new GameObject();
-			MonoBehaviour behav = go.AddComponent<MonoBehaviour>();
+			MonoBehaviour behav = go.AddComponent<ConnectionTester>();
 			behav.StartCoroutine(_DoWebRequest(Endpoint.score, parameters, delegate(Dictionary<string, object> res) {
 				GameObject.Destroy(go);
 				handler(res != null);
 			}));
+		}
+		else {
+			handler(false);
 		}
 	}
 
@@ -145,7 +148,7 @@ public static class DataManager {
 		}
 
 		GameObject go = new GameObject();
-		MonoBehaviour behav = go.AddComponent<MonoBehaviour>();
+		MonoBehaviour behav = go.AddComponent<ConnectionTester>();
 
 		Dictionary<string, string> parameters = new Dictionary<string, string> {
 			{ "device_id", deviceID },
@@ -248,6 +251,7 @@ public static class DataManager {
 					}
 					catch (Exception e) {
 						Debug.LogWarning("Exception while processing data: " + e);
+					cinemas_ok = false;
 					}
 
 					Debug.Log ("cinemas_ok: " + cinemas_ok);
@@ -258,6 +262,7 @@ public static class DataManager {
 				}));
 			} else {
 				Debug.LogError("Player dict is null");
+				GameObject.Destroy(go);
 				handler(false);
 			}
 		}));
@@ -270,7 +275,7 @@ public static class DataManager {
 			};
 
 			GameObject go = new GameObject();
-			MonoBehaviour behav = go.AddComponent<MonoBehaviour>();
+			MonoBehaviour behav = go.AddComponent<ConnectionTester>();
 			behav.StartCoroutine(_DoWebRequest(Endpoint.leaderboard, parameters, delegate(Dictionary<string, object> res) {
 				GameObject.Destroy(go);
 				if (res != null) {
@@ -281,6 +286,9 @@ public static class DataManager {
 				}
 
 			}));
+		}
+		else {
+			handler(null);
 		}
 	}
 
@@ -298,7 +306,7 @@ public static class DataManager {
 		string url = HOST + "/api/" + endp + "?";
 		if (param != null) {
 			foreach (var kv in param) {
-				url += "&" + kv.Key + "=" + kv.Value;
+				url += "&" + kv.Key + "=" + WWW.EscapeURL(kv.Value);
 			}
 		}
 
@@ -313,7 +321,7 @@ public static class DataManager {
 			Debug.Log (www.text);
 			Dictionary<string, object> parsed_json = Facebook.MiniJSON.Json.Deserialize (www.text) as Dictionary<string, object>;
 			object status;
-			if (parsed_json.TryGetValue("status", out status)) {
+			if (parsed_json != null && parsed_json.TryGetValue("status", out status)) {
 				if ((string)status == "ok") {
 					result = parsed_json;
 				}

@@ -55,6 +55,7 @@ public class TargetPivot : MonoBehaviour
 		// Destroy current target
 		if(this.target)
 		{
+			StopAllCoroutines();
 			Destroy(target.gameObject);
 			this.target = null;
 		}
@@ -81,6 +82,7 @@ public class TargetPivot : MonoBehaviour
 			// Add callbacks
 			target.gameObject.AddComponent<Target>().onHit = (t) =>
 			{
+				if(t.transform != this.target) return;
 				this.onTargetDestroy(this, score); 
 				this.Clear();
 			};

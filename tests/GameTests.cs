@@ -264,6 +264,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ATargetShownOnAPivotJustHitStaysUpItsWholeTime()
+	{
+		Gameplay g = MarkerFound();
+		TargetPivot pivot = g.pivots.First(p => !p.hasTarget);
+		pivot.onTargetDestroy = (p, points) => { };
+		pivot.ShowTarget(g.enemiesPrefabs[0], 10);
+		for (int i = 0; i < 20; i++)
+			EngineLoop.Step(0.1f);
+		Target hit = pivot.target.GetComponent<Target>();
+		hit.onHit(hit);
+		pivot.ShowTarget(g.enemiesPrefabs[0], 10);
+		Transform shown = pivot.target;
+		for (int i = 0; i < 23; i++)
+			EngineLoop.Step(0.1f);
+		Assert.Same(shown, pivot.target);
+	}
+
+	[Fact]
 	public void FireThrowsAProjectileAtMostEveryFourTenthsOfASecond()
 	{
 		Load("Gameplay");

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Xunit;
 
 public class ServerTests
@@ -29,6 +32,11 @@ public class ServerTests
 		Session matinee = DataManager.cinemas.First().halls.First().sessions.Single(s => s.name == "Matinee");
 		Assert.InRange((matinee.begin - DateTime.Now).TotalMinutes, 10, 20);
 		Assert.Equal(120, (matinee.end - matinee.begin).TotalMinutes);
+
+		string data = Path.Combine(Path.GetTempPath(), "plus-token.json");
+		File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("token-mehmet", "token+mehmet"));
+		World.UseServer(World.StartServer(data));
+		Assert.True(Login("token+mehmet"));
 	}
 
 	[Fact]
@@ -50,8 +58,16 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void UnknownTokenEndsInFailure()
+	public void UnknownTokenOrAPageThatIsNotJsonEndsInFailure()
 	{
 		Assert.False(Login("token-nobody"));
+
+		string url = World.FreeUrl();
+		WebApplication page = WebApplication.Create(new[] { "--urls", url });
+		page.MapGet("/{**path}", () => Results.Content("<html><body>Service unavailable</body></html>", "text/html"));
+		page.StartAsync().Wait();
+		World.UseServer(url);
+		Assert.False(Login("token-ayse"));
+		page.StopAsync().Wait();
 	}
 }

@@ -13,15 +13,21 @@ public static class World
 {
 	static string server;
 
-	/// <summary>
-	/// Starts a server on a free loopback port, with the shipped data or the given file's
-	/// </summary>
-	public static string StartServer(string data = null)
+	public static string FreeUrl()
 	{
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
 		listener.Stop();
+		return url;
+	}
+
+	/// <summary>
+	/// Starts a server on a free loopback port, with the shipped data or the given file's
+	/// </summary>
+	public static string StartServer(string data = null)
+	{
+		string url = FreeUrl();
 		CinemaServer.Build(data == null ? new[] { "--urls", url } : new[] { "--urls", url, "--data", data }).StartAsync().Wait();
 		return url;
 	}

@@ -214,6 +214,11 @@ namespace UnityEngine
 
 		public string text { get; private set; }
 		public string error { get; private set; }
+
+		public static string EscapeURL(string s)
+		{
+			return s == null ? null : Uri.EscapeDataString(s);
+		}
 	}
 
 	public class AudioClip : Object

@@ -147,10 +147,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Adds what the type's [RequireComponent] names first, then the component, then calls its Awake
+		/// Adds what the type's [RequireComponent] names first, then the component, then calls its Awake;
+		/// a base class that no script stands for is refused with null, as the engine does
 		/// </summary>
 		public Component AddComponent(Type type)
 		{
+			if (type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
+			{
+				Debug.LogError("AddComponent asking for invalid type " + type.Name);
+				return null;
+			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				if (GetComponent(r.type) == null)
