@@ -251,7 +251,7 @@ public static class DataManager {
 					}
 					catch (Exception e) {
 						Debug.LogWarning("Exception while processing data: " + e);
-					cinemas_ok = false;
+						cinemas_ok = false;
 					}
 
 					Debug.Log ("cinemas_ok: " + cinemas_ok);
