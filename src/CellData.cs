@@ -18,11 +18,11 @@ public class CellData : MonoBehaviour {
 		switch (obj.GetType().ToString()) {
 		case "Cinema":
 			m_name = (m_Object as Cinema).name;
-			items = (m_Object as Cinema).halls as IEnumerable<System.Object>;
+			items = (m_Object as Cinema).halls;
 			break;
 		case "Hall":
 			m_name = (m_Object as Hall).name;
-			items = (m_Object as Hall).sessions as IEnumerable<System.Object>;
+			items = (m_Object as Hall).sessions;
 			break;
 		case "Session":
 			m_name = (m_Object as Session).name;

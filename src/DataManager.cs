@@ -161,7 +161,7 @@ public static class DataManager {
 			if (player_dict != null) {
 
 				Debug.Log ("Creating local player.");
-				currentPlayer = Player.Create((player_dict["player"] as Dictionary<string, object>));
+				currentPlayer = Player.Create(player_dict["player"] as Dictionary<string, object>);
 
 				if (player_dict.ContainsKey("play_time")) {
 					playTime = Convert.ToInt32(player_dict["play_time"]);
